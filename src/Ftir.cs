@@ -187,8 +187,10 @@ namespace Zensalix.Xna.Input
             m_source = source;
         }
 
-        private void ls()
+        private unsafe void ls()
         {
+            Module1.etDelete(m_source);
+            m_source = null;
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

@@ -53,13 +53,16 @@ namespace Zensalix.Xna.Input.Tests
         }
 
         [Fact]
-        public void DefaultCameraServesOneSurfaceAtATime()
+        public void DefaultCameraServesOneSurfaceAtATimeUntilDisposed()
         {
             using (Ftir.FromCapture(null))
             {
                 COMException ex = Assert.Throws<COMException>(() => Ftir.FromCapture(null));
                 Assert.Equal(E_FAIL, ex.HResult);
             }
+            Ftir again = Ftir.FromCapture(null);
+            again.Dispose();
+            again.Dispose();
         }
     }
 }
