@@ -124,8 +124,6 @@ namespace Zensalix.Xna.Input
                 }
                 return new Ftir(source);
             }
-            // Any non-null path raises E_NOTIMPL here, so the code below it is never reached.
-            Marshal.ThrowExceptionForHR(unchecked((int)0x80004001));
             IntPtr capturePtr = default(IntPtr);
             try
             {
@@ -151,9 +149,8 @@ namespace Zensalix.Xna.Input
 
         public static Ftir FromFile(string filePath)
         {
-            // Always raises E_NOTIMPL, so this method never returns an instance.
-            Marshal.ThrowExceptionForHR(unchecked((int)0x80004001));
             Ftir ret = null;
+            ret = FromCapture(filePath);
             return ret;
         }
 

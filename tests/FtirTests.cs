@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 
 using Microsoft.Xna.Framework;
@@ -63,6 +64,27 @@ namespace Zensalix.Xna.Input.Tests
             Ftir again = Ftir.FromCapture(null);
             again.Dispose();
             again.Dispose();
+        }
+
+        [Fact]
+        public void PathOpensWhenAFileCanBeReadThere()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                using (Ftir.FromCapture(path))
+                {
+                }
+                using (Ftir.FromFile(path))
+                {
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+            COMException ex = Assert.Throws<COMException>(() => Ftir.FromCapture(path));
+            Assert.Equal(E_FAIL, ex.HResult);
         }
     }
 }
