@@ -184,7 +184,7 @@ namespace Zensalix.Xna.Input
             m_source = source;
         }
 
-        private unsafe void ls()
+        private unsafe void DeleteSource()
         {
             Module1.etDelete(m_source);
             m_source = null;
@@ -194,7 +194,7 @@ namespace Zensalix.Xna.Input
         {
             if (disposing)
             {
-                ls();
+                DeleteSource();
             }
         }
 
