@@ -27,7 +27,7 @@ namespace Zensalix.Xna.Input
     {
     }
 
-    internal static unsafe class Module1
+    internal static unsafe class NativeMethods
     {
         [DllImport("et")]
         internal static extern ETSurface* etCreate();

@@ -113,12 +113,12 @@ namespace Zensalix.Xna.Input
             if (capturePath == null)
             {
                 // A null path opens the default camera.
-                source = Module1.etCreate();
-                if (Module1.etSourceVideoOpen(source, null) < 0)
+                source = NativeMethods.etCreate();
+                if (NativeMethods.etSourceVideoOpen(source, null) < 0)
                 {
                     // The surface is deleted before throwing so a failed open does not leave the
                     // native surface allocated.
-                    Module1.etDelete(source);
+                    NativeMethods.etDelete(source);
                     // A negative return from the open call is reported as E_FAIL.
                     Marshal.ThrowExceptionForHR(unchecked((int)0x80004005));
                 }
@@ -130,10 +130,10 @@ namespace Zensalix.Xna.Input
                 // The native open call takes an ANSI string, so the path is copied into CoTaskMem
                 // memory that the finally block frees.
                 capturePtr = Marshal.StringToCoTaskMemAnsi(capturePath);
-                source = Module1.etCreate();
-                if (Module1.etSourceVideoOpen(source, (sbyte*)capturePtr.ToPointer()) < 0)
+                source = NativeMethods.etCreate();
+                if (NativeMethods.etSourceVideoOpen(source, (sbyte*)capturePtr.ToPointer()) < 0)
                 {
-                    Module1.etDelete(source);
+                    NativeMethods.etDelete(source);
                     Marshal.ThrowExceptionForHR(unchecked((int)0x80004005));
                 }
                 return new Ftir(source);
@@ -186,7 +186,7 @@ namespace Zensalix.Xna.Input
 
         private unsafe void DeleteSource()
         {
-            Module1.etDelete(m_source);
+            NativeMethods.etDelete(m_source);
             m_source = null;
         }
 
