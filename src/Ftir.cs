@@ -149,9 +149,7 @@ namespace Zensalix.Xna.Input
 
         public static Ftir FromFile(string filePath)
         {
-            Ftir ret = null;
-            ret = FromCapture(filePath);
-            return ret;
+            return FromCapture(filePath);
         }
 
         /// <summary>
@@ -162,9 +160,7 @@ namespace Zensalix.Xna.Input
             get
             {
                 // Always returns zero, which callers should read as an unknown rate.
-                float fps;
-                fps = 0.0f;
-                return fps;
+                return 0.0f;
             }
         }
 
@@ -203,8 +199,8 @@ namespace Zensalix.Xna.Input
         /// </summary>
         public void Dispose()
         {
-                Dispose(true);
-                GC.SuppressFinalize((object)this);
+            Dispose(true);
+            GC.SuppressFinalize(this);
         }
     }
 }
